@@ -136,6 +136,9 @@ public class AchievementsController : MonoBehaviour
 
 	private static void SetAchievementRiched(string id, float percent)
 	{
+		if (richedAchievements.Contains(id)) return;
+		richedAchievements.Add(id);
+		AchievementController.UnlockAchievement(id);
 	}
 
 	private void OnDestroy()

@@ -1,0 +1,40 @@
+using UnityEngine;
+
+/// <summary>
+/// The hero's voice lines. A new line cuts off the one still playing.
+/// </summary>
+public class Voices : MonoBehaviour
+{
+    public static Voices instance;
+
+    public AudioClip[] laughs, gotdamage, dying, moneyfromfloor, moneyfrombank, pickupobj, findc4, sentry;
+    public AudioClip c4, rocket, flame, mine, minigun, shotgun;
+
+    private AudioSource source;
+
+    void Awake()
+    {
+        instance = this;
+        source = GetComponent<AudioSource>();
+        if (source == null)
+            source = gameObject.AddComponent<AudioSource>();
+    }
+
+    public static void PlayRandom(AudioClip[] clips)
+    {
+        if (clips == null || clips.Length == 0) return;
+        Play(clips[Random.Range(0, clips.Length)]);
+    }
+
+    public static void PlayWeapons(AudioClip clip)
+    {
+        Play(clip);
+    }
+
+    static void Play(AudioClip clip)
+    {
+        if (instance == null || clip == null) return;
+        instance.source.clip = clip;
+        instance.source.Play();
+    }
+}

@@ -1,0 +1,5 @@
+[System.Serializable]
+public class WeaponParams
+{
+    public bool isBought;
+}
