@@ -58,7 +58,7 @@ public static class Scenes
         Add<SelectLevelScreen>(go, s =>
         {
             // The level buttons' coordinates are in pixels of this 960x640 map.
-            s.background = Gui("Background", t, Vector3.zero, new Rect(0, 0, 960, 640), Tex("map", 960, 640));
+            s.background = Gui("background", t, Vector3.zero, new Rect(0, 0, 960, 640), Tex("map", 960, 640));
             s.levels = new LevelIconButton[levelNames.Length];
             for (int i = 0; i < levelNames.Length; i++)
             {
@@ -76,9 +76,9 @@ public static class Scenes
             s.cardback = Tex("cardback", 128, 180);
             s.shopIcon = Tex("shop", 128, 128);
             s.mapbutIcon = Tex("mapbut", 200, 100);
-            s.exitButton = Gui("ExitButton", t, new Vector3(1, 1, 0), new Rect(-100, -100, 80, 80), null);
-            s.cardsIcon = Gui("CardsIcon", t, new Vector3(0, 1, 0), new Rect(0, 0, 40, 30), null);
-            s.heartIcon = Gui("HeartIcon", t, new Vector3(0.2f, 1, 0), new Rect(0, -60, 50, 50), null);
+            s.exitButton = Gui("exitButton", t, new Vector3(1, 1, 0), new Rect(-100, -100, 80, 80), null);
+            s.cardsIcon = Gui("cardsIcon", t, new Vector3(0, 1, 0), new Rect(0, 0, 40, 30), null);
+            s.heartIcon = Gui("heartIcon", t, new Vector3(0.2f, 1, 0), new Rect(0, -60, 50, 50), null);
         });
     }
 
@@ -90,13 +90,13 @@ public static class Scenes
         Transform t = go.transform;
         Add<StatisticScreen>(go, s =>
         {
-            s.background = Gui("Background", t, Vector3.zero, new Rect(0, 0, 960, 640), Tex("results", 960, 640));
-            s.gameover = Gui("Gameover", t, Vector3.zero, new Rect(0, 0, 960, 640), Tex("gameover", 960, 640));
+            s.background = Gui("background", t, Vector3.zero, new Rect(0, 0, 960, 640), Tex("results", 960, 640));
+            s.gameover = Gui("gameover", t, Vector3.zero, new Rect(0, 0, 960, 640), Tex("gameover", 960, 640));
             // Laid out for a 480-pixel-wide screen: the screen scales these insets to its width.
             Vector3 bottom = new Vector3(0.5f, 0, 0);
-            s.retrybutton = Gui("RetryButton", t, bottom, new Rect(-150, 20, 90, 40), null);
-            s.mapbutton = Gui("MapButton", t, bottom, new Rect(-45, 20, 90, 40), null);
-            s.nextbutton = Gui("NextButton", t, bottom, new Rect(60, 20, 90, 40), null);
+            s.retrybutton = Gui("retrybutton", t, bottom, new Rect(-150, 20, 90, 40), null);
+            s.mapbutton = Gui("mapbutton", t, bottom, new Rect(-45, 20, 90, 40), null);
+            s.nextbutton = Gui("nextbutton", t, bottom, new Rect(60, 20, 90, 40), null);
         });
     }
 
@@ -242,7 +242,7 @@ public static class Scenes
             m.emmitingIntervalRnd = new Vector2(6, 10);
         });
 
-        // After the player: its Awake follows the player.
+        // After the player: its Awake reads PlayerController.instance.
         GameObject arrow = Obj("ArrowCursor", Vector3.zero);
         GameObject body = Obj("ArrowBody", new Vector3(0, 0.1f, 1.5f), 0, arrow.transform);
         MeshRenderer arrowRender = body.AddComponent<MeshRenderer>();
@@ -266,7 +266,7 @@ public static class Scenes
         GameObject player = Obj("Player", Vector3.zero, PlayerLayer);
         Transform t = player.transform;
         Transform bip = Obj("Bip01", new Vector3(0, 1, 0), 0, t).transform;
-        Transform hand = Obj("Hand", new Vector3(0.4f, 0, 0.3f), 0, bip).transform;
+        Transform hand = Obj("hand", new Vector3(0.4f, 0, 0.3f), 0, bip).transform;
         Animation animation = player.AddComponent<Animation>();
         foreach (string clip in new[] { "Idle", "Walk", "Shoot", "WalkWithBag", "Death" })
             animation.AddClip(new AnimationClip { name = clip }, clip);
@@ -279,7 +279,7 @@ public static class Scenes
             p.bagDropDistace = 3;
             p.maxHealth = 100;
             p.hand = hand;
-            p.crossfire = Obj("Crossfire", new Vector3(0, 1, 0.5f), 0, t).transform;
+            p.crossfire = Obj("crossfire", new Vector3(0, 1, 0.5f), 0, t).transform;
         });
         Add<PlayerBonusController>(player, b =>
         {
@@ -295,10 +295,10 @@ public static class Scenes
         {
             // Turned so that a gun, which the controller turns by (0, 160, 98), faces backwards:
             // the guns' auto-aim sweeps along their -forward.
-            w.weaponPoint = Obj("WeaponPoint", new Vector3(0, 0.8f, 0.5f), 0, t);
+            w.weaponPoint = Obj("weaponPoint", new Vector3(0, 0.8f, 0.5f), 0, t);
             w.weaponPoint.transform.localRotation = Quaternion.Euler(0, 180, 0) * Quaternion.Inverse(Quaternion.Euler(0, 160, 98));
-            w.aim = Obj("Aim", new Vector3(0, 0.8f, 12), 0, t).transform;
-            w.splashLight = Obj("SplashLight", new Vector3(0, 0.8f, 1), 0, t);
+            w.aim = Obj("aim", new Vector3(0, 0.8f, 12), 0, t).transform;
+            w.splashLight = Obj("splashLight", new Vector3(0, 0.8f, 1), 0, t);
             w.splashLight.AddComponent<MeshRenderer>();
         });
         Add<ExtraWeaponsController>(player, e => { e.grenade = grenades; e.mine = mines; });
