@@ -137,7 +137,7 @@ public static class Scenes
         GameObject magnum = Gun<TommyGun>("Magnum", -1, 25, 3, Shot<SimpleBullet>("MagnumBullet", 30, null));
         GameObject tommy = Gun<TommyGun>("TommyGun", 150, 15, 8, Shot<SimpleBullet>("TommyBullet", 30, null));
         GameObject shotgun = Gun<ShotGun>("Shotgun", 30, 20, 1, Shot<SimpleBullet>("Pellet", 30, null), g => g.numberofdrops = 5);
-        GameObject rockets = Gun<RocketLauncher>("RocketLauncher", 10, 100, 1, Shot<Rocket>("Rocket", 20, r => { r.damageRadius = 3; r.explosionPrefab = explosion; }));
+        GameObject rockets = Gun<TommyGun>("RocketLauncher", 10, 100, 1, Shot<Rocket>("Rocket", 20, r => { r.damageRadius = 3; r.explosionPrefab = explosion; }));
         GameObject flame = Gun<Flamethrower>("Flamethrower", 200, 10, 10, Shot<SimpleBullet>("FlameBullet", 30, null));
         GameObject grenades = Extra<Grenade>("Grenades", 3, g => { g.throwPower = 10; g.damageRadius = 3; g.explosionPrefab = explosion; });
         Sphere(grenades, 0.2f, true, Vector3.zero);

@@ -92,6 +92,8 @@ public class BonusManager:MonoBehaviour
         }
 
         _interval = UnityEngine.Random.Range(emmitingIntervalRnd.x, emmitingIntervalRnd.y);
+        // Recorded when picked: the next pick may come before the crate is placed.
+        _typesEmmited.Insert(0, bonus.GetComponent<Bonus>().bonusType);
         StartCoroutine(RandomBonusEmmiter(bonus, _interval));
         // Next pick uses the same delay the coroutine waits, so it comes as the current crate
         // appears.
@@ -101,7 +103,6 @@ public class BonusManager:MonoBehaviour
 	IEnumerator RandomBonusEmmiter(GameObject bonus, float pause){
 		
         yield return new WaitForSeconds(pause);
-        BonusType bt = bonus.GetComponent<Bonus>().bonusType;
 		while(true){
 			Vector2 rnd= UnityEngine.Random.insideUnitCircle*emmitRadius;
 			Vector3 randomCircuisPosition=new Vector3(rnd.x, 0, rnd.y);
@@ -122,7 +123,6 @@ public class BonusManager:MonoBehaviour
                 b.bonus = bonus;
 
                 b.enabled = true;
-               _typesEmmited.Insert(0, bt); 
 				yield return null;
 				break;
 			}

@@ -47,6 +47,8 @@ public class ExtraWeaponsController : MonoBehaviour {
             GameObject weprefab = WeaponController.allPrefabs[WeaponController.secondEquiped];
             SetWeapon(weprefab);
         }
+        // With nothing equipped the first item is shown; NextWeapon shows none while it is the only one.
+        else SetWeapon(WeaponController.allPrefabs[wep]);
         if (ammoAmount == 0)
         {
             NextWeaponWithAmmo();

@@ -81,8 +81,9 @@ public class Game : MonoBehaviour
     {
         pause = paused;
         Time.timeScale = paused ? 0 : 1;
-        if (!paused) justExitedFromPause = true;
         EventManager.Invoke("FreezGame", paused);
         EventManager.Invoke("Pause", paused);
+        // After the events: the weapons' StopShoot on "FreezGame" clears it.
+        if (!paused) justExitedFromPause = true;
     }
 }

@@ -24,9 +24,6 @@ public class Senturygun : ExtraWeapon
     private int curentBullets;
     private bool stopShooting;
     private bool isShooting;
-    /// <summary>
-    /// Shared by all turrets. CheckAround reads it right after the cast.
-    /// </summary>
     protected static RaycastHit hit;
     protected static readonly WaitForEndOfFrame _wfeof = new WaitForEndOfFrame();
 
@@ -119,9 +116,9 @@ public class Senturygun : ExtraWeapon
 
     private void CheckAround()
     {
-        // Short upward sweep of radius lookradius. The first hit on the mask is the target, and a
-        // miss clears it.
-        target = Physics.SphereCast(thisTransform.position, lookradius, Vector3.up, out hit, 0.2f, 1024) ? hit.transform : null;
+        // The first collider on the mask within lookradius is the target, and none clears it.
+        Collider[] around = Physics.OverlapSphere(thisTransform.position, lookradius, 1024);
+        target = around.Length > 0 ? around[0].transform : null;
     }
 
     private void DestroyIt()

@@ -60,7 +60,8 @@ public class Timer : MonoBehaviour {
         if((bool)boolean)
             StopTimer();
         else
-            StartTimer();
+            // Resumes from the time shown: StartTimer would count again from the full duration.
+            InvokeRepeating(Game.gameMode == GameMode.Endless ? "CountUp" : "CountDown", 1, 1);
     }
     
     private void StartTimer(){
