@@ -12,7 +12,7 @@ using Object = UnityEngine.Object;
 public static class Scenes
 {
     // Layers the game's scripts test or cast against.
-    public const int EnemyLayer = 10, PlayerLayer = 12, BagLayer = 13, CrateLayer = 15, ObstacleLayer = 18, C4PointLayer = 25;
+    public const int EnemyLayer = 10, PlayerLayer = 12, BagLayer = 13, CrateLayer = 15, ObstacleLayer = 18, ThrownLayer = 20, C4PointLayer = 25;
 
     /// <summary>
     /// Scene names of levels 1 to 5.
@@ -140,7 +140,10 @@ public static class Scenes
         GameObject rockets = Gun<TommyGun>("RocketLauncher", 10, 100, 1, Shot<Rocket>("Rocket", 20, r => { r.damageRadius = 3; r.explosionPrefab = explosion; }));
         GameObject flame = Gun<Flamethrower>("Flamethrower", 200, 10, 10, Shot<SimpleBullet>("FlameBullet", 30, null));
         GameObject grenades = Extra<Grenade>("Grenades", 3, g => { g.throwPower = 10; g.damageRadius = 3; g.explosionPrefab = explosion; });
-        Sphere(grenades, 0.2f, true, Vector3.zero);
+        // Thrown from inside the player: the project's collision matrix lets it pass through its thrower.
+        grenades.layer = ThrownLayer;
+        Physics.IgnoreLayerCollision(PlayerLayer, ThrownLayer);
+        Sphere(grenades, 0.5f, true, Vector3.zero);
         grenades.AddComponent<Rigidbody>().useGravity = false;
         GameObject mines = Extra<Mine>("Mines", 0, m => { m.beepTime = 0.5f; m.checkRadius = 1; m.damageRadius = 3; m.explosionPrefab = explosion; });
         GameObject dynamite = Extra<Dynamite>("Dynamite", 0, d => { d.damageRadius = 4; d.explosionPrefab = explosion; });

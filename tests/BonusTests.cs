@@ -231,11 +231,10 @@ public class SecondaryWeaponTests : TestBase
 		EventManager.AddListener("EnemyKilled", new EventHandler(() => killed++));
 		Engine.Step(1 / 30f);
 
-		GameObject grenade = ObjectPoolManager.CreatePooled(WeaponController.allPrefabs["Grenades"], Vector3.zero, Quaternion.identity);
-		grenade.GetComponent<Grenade>().Shoot(new Vector3(-6, 1, 9), Vector3.right);
+		GameObject grenade = Use("Grenades");
 		Engine.Run(0.3f);
-		Assert.InRange(grenade.transform.position.x, -3.1f, -2.9f);
-		Engine.Run(0.5f);
+		Assert.InRange(grenade.transform.position.z, 2.9f, 3.1f);
+		Engine.Run(0.7f);
 		Assert.False(grenade.activeSelf);
 		Assert.Equal(1, killed);
 

@@ -72,6 +72,7 @@ public static class Engine
         dying.Clear();
         scenes.Clear();
         touching.Clear();
+        Physics.ignoredLayers.Clear();
         touches.Clear();
         keys.Clear();
         nextTouches.Clear();
@@ -483,7 +484,7 @@ public static class Engine
             for (int j = i + 1; j < cols.Count; j++)
             {
                 Collider a = cols[i], b = cols[j];
-                bool bodyOk = (bodies[i] || bodies[j]) && !(bodies[i] && bodies[i] == bodies[j]);
+                bool bodyOk = (bodies[i] || bodies[j]) && !(bodies[i] && bodies[i] == bodies[j]) && !Physics.GetIgnoreLayerCollision(a.gameObject.layer, b.gameObject.layer);
                 if ((a.isTrigger || b.isTrigger) && bodyOk && a.go != b.go && Vector3.Distance(centers[i], centers[j]) < radii[i] + radii[j])
                 {
                     var key = (Math.Min(a.id, b.id), Math.Max(a.id, b.id));

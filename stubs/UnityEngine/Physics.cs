@@ -76,6 +76,19 @@ public static class Physics
 {
     public const int DefaultRaycastLayers = -5, AllLayers = -1;
 
+    // The layer pairs whose colliders pass through each other (the project's collision matrix).
+    internal static readonly HashSet<(int, int)> ignoredLayers = new HashSet<(int, int)>();
+
+    public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+    {
+        var key = (Mathf.Min(layer1, layer2), Mathf.Max(layer1, layer2));
+        if (ignore) ignoredLayers.Add(key);
+        else ignoredLayers.Remove(key);
+    }
+
+    public static bool GetIgnoreLayerCollision(int layer1, int layer2)
+        => ignoredLayers.Contains((Mathf.Min(layer1, layer2), Mathf.Max(layer1, layer2)));
+
     public static bool Raycast(Vector3 origin, Vector3 direction, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
         => Cast(origin, 0f, direction, distance, layerMask).Count > 0;
 
