@@ -25,6 +25,11 @@ public static class Scenes
     public static Vector2 leftStick, rightStick;
 
     /// <summary>
+    /// Screen-space centre of the HUD's secondary-item button.
+    /// </summary>
+    public static readonly Vector2 extraButton = new Vector2(960 - 140, 300);
+
+    /// <summary>
     /// Prefabs of the level last built: one pickup per BonusType, and the crate BonusManager drops.
     /// </summary>
     public static Dictionary<BonusType, GameObject> bonusPrefabs;
@@ -122,6 +127,9 @@ public static class Scenes
         HUDController hud = Add<HUDController>(Obj("HUD", Vector3.zero));
         hud.healthBar.transform.position = new Vector3(0, 1, 0);
         hud.healthBar.pixelInset = new Rect(20, -50, 200, 24);
+        // The secondary slot's button, above the right stick.
+        hud.extraWeapon.transform.position = new Vector3(1, 0, 0);
+        hud.extraWeapon.pixelInset = new Rect(-180, 260, 80, 80);
         // Before Game: its Start reads the level's duration before Game's Start fires "GameStarted".
         Add<Timer>(Obj("Timer", Vector3.zero));
         GameObject game = Obj("Game", Vector3.zero);

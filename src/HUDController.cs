@@ -33,6 +33,19 @@ public class HUDController : MonoBehaviour
         instance = this;
     }
 
+    /// <summary>
+    /// The secondary slot is the item's button: a tap on it uses the current item.
+    /// </summary>
+    void Update()
+    {
+        for (int i = 0; i < Input.touchCount; i++)
+        {
+            Touch touch = Input.GetTouch(i);
+            if (touch.phase == TouchPhase.Began && extraWeapon.HitTest(touch.position))
+                ExtraWeaponsController.instance.Shoot();
+        }
+    }
+
     public void SetHealth(float fraction)
     {
         Rect r = healthBar.pixelInset;

@@ -206,7 +206,8 @@ public class SecondaryWeaponTests : TestBase
 	{
 		for (int i = 0; i < 4 && Hud.secondWeaponIcon.texture != WeaponController.allPrefabs[id].GetComponent<ExtraWeapon>().weaponIcon; i++)
 			ExtraWeaponsController.instance.NextWeapon();
-		ExtraWeaponsController.instance.Shoot();
+		Engine.Touch(Scenes.extraButton);
+		Engine.Step(1 / 30f);
 		return GameObject.Find(id + "(Clone)");
 	}
 
