@@ -153,19 +153,22 @@ public static class Scenes
         Physics.IgnoreLayerCollision(PlayerLayer, ThrownLayer);
         Sphere(grenades, 0.5f, true, Vector3.zero);
         grenades.AddComponent<Rigidbody>().useGravity = false;
-        GameObject mines = Extra<Mine>("Mines", 0, m => { m.beepTime = 0.5f; m.checkRadius = 1; m.damageRadius = 3; m.explosionPrefab = explosion; });
-        GameObject dynamite = Extra<Dynamite>("Dynamite", 0, d => { d.damageRadius = 4; d.explosionPrefab = explosion; });
+        GameObject mines = Extra<Mine>("Mines", 2, m => { m.beepTime = 0.5f; m.checkRadius = 1; m.damageRadius = 3; m.explosionPrefab = explosion; });
+        GameObject dynamite = Extra<Dynamite>("Dynamite", 2, d => { d.damageRadius = 4; d.explosionPrefab = explosion; });
         GameObject sentry = Obj("Sentrygun", Vector3.zero);
         GameObject bar = Obj("Bar", new Vector3(0, 2, 0), 0, sentry.transform);
         GameObject status = Obj("StatusBar", new Vector3(0, 2, 0), 0, sentry.transform);
         Add<Senturygun>(sentry, s =>
         {
             s.weaponName = "Sentrygun";
+            s.amount = 1;
             s.damage = 10;
             s.firerate = 4;
             s.rotateSpeed = 5;
             s.lookradius = 6;
             s.totalBullets = 40;
+            // Fires at the height of the enemies' bodies.
+            s.firePoint = Obj("firePoint", new Vector3(0, 1, 0), 0, sentry.transform).transform;
             s.bullet = Shot<SimpleBullet>("SentryBullet", 30, null);
             s.statusBar = Add<HealthBar>(status, h => h.bar = bar.transform);
         });

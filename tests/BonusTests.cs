@@ -184,7 +184,6 @@ public class SecondaryWeaponTests : TestBase
 		Assert.Equal("3/99", Hud.extraAmmo.text);
 
 		GameObject mines = WeaponController.allPrefabs["Mines"];
-		mines.GetComponent<Mine>().amount = 2;
 		x.AddWeapon(mines);
 		Assert.Equal("2/99", Hud.extraAmmo.text);
 		x.NextWeapon();
@@ -227,7 +226,6 @@ public class SecondaryWeaponTests : TestBase
 		Scenes.StartLevel(1, GameMode.Robbery);
 		Senturygun sentry = WeaponController.allPrefabs["Sentrygun"].GetComponent<Senturygun>();
 		sentry.totalBullets = 4;
-		sentry.firePoint.localPosition = Vector3.up;
 		int killed = 0;
 		EventManager.AddListener("EnemyKilled", new EventHandler(() => killed++));
 		Engine.Step(1 / 30f);
