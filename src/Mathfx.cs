@@ -9,7 +9,8 @@ public static class Mathfx
 {
     /// <summary>
     /// Fades the material's alpha from its current value to 0, then calls back. Stops without calling
-    /// back if the object is destroyed or deactivated meanwhile (it went back to its pool).
+    /// back if the object is destroyed or deactivated meanwhile (it went back to its pool). The colour
+    /// is restored after the callback, so a pooled object comes back visible.
     /// </summary>
     public static IEnumerator FadeOut(Material mat, GameObject owner, float time, Callback callback)
     {
@@ -26,6 +27,7 @@ public static class Mathfx
         mat.color = new Color(c.r, c.g, c.b, 0);
         if (callback != null)
             callback();
+        mat.color = c;
     }
 
     /// <summary>

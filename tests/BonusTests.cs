@@ -89,6 +89,7 @@ public class BonusCrateTests : TestBase
 		Engine.Run(3);
 		Assert.False(crate.activeSelf);
 		Assert.Same(crate, ObjectPoolManager.CreatePooled(Scenes.cratePrefab, Vector3.zero, Quaternion.identity));
+		Assert.Equal(1, crate.GetComponent<BonusBox>().render.material.color.a);
 	}
 
 	[Fact]
