@@ -54,13 +54,20 @@ public static class Scenes
         Application.LoadLevel(levelNames[number - 1]);
     }
 
-    static void SelectLevel()
+    /// <summary>
+    /// What both menu scenes hold beside their screen: the music and the fader. Returns the screen's object.
+    /// </summary>
+    static Transform MenuScene(string screenName)
     {
         Add<SoundManger>(Obj("SoundManger", Vector3.zero));
         Add<Darkness>(Obj("Darkness", Vector3.zero));
-        GameObject go = Obj("SelectLevelScreen", Vector3.zero);
-        Transform t = go.transform;
-        Add<SelectLevelScreen>(go, s =>
+        return Obj(screenName, Vector3.zero).transform;
+    }
+
+    static void SelectLevel()
+    {
+        Transform t = MenuScene("SelectLevelScreen");
+        Add<SelectLevelScreen>(t.gameObject, s =>
         {
             // The level buttons' coordinates are in pixels of this 960x640 map.
             s.background = Gui("background", t, Vector3.zero, new Rect(0, 0, 960, 640), Tex("map", 960, 640));
@@ -89,11 +96,8 @@ public static class Scenes
 
     static void Statistics()
     {
-        Add<SoundManger>(Obj("SoundManger", Vector3.zero));
-        Add<Darkness>(Obj("Darkness", Vector3.zero));
-        GameObject go = Obj("StatisticScreen", Vector3.zero);
-        Transform t = go.transform;
-        Add<StatisticScreen>(go, s =>
+        Transform t = MenuScene("StatisticScreen");
+        Add<StatisticScreen>(t.gameObject, s =>
         {
             s.background = Gui("background", t, Vector3.zero, new Rect(0, 0, 960, 640), Tex("results", 960, 640));
             s.gameover = Gui("gameover", t, Vector3.zero, new Rect(0, 0, 960, 640), Tex("gameover", 960, 640));

@@ -14,8 +14,6 @@ public class BaseGUI : MonoBehaviour
     /// </summary>
     protected void CalcBackgroundRect()
     {
-        if (background == null || background.texture == null) return;
-
         float texWidth = background.texture.width;
         float texHeight = background.texture.height;
 

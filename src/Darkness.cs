@@ -9,8 +9,8 @@ public class Darkness : MonoBehaviour
 {
     public static Darkness instance;
 
-    private const float FADE_IN_TIME = 1f;
-    private const float FADE_OUT_TIME = 1f;
+    private const float fadeInTime = 1f;
+    private const float fadeOutTime = 1f;
 
     public bool isFaded;
 
@@ -27,7 +27,7 @@ public class Darkness : MonoBehaviour
 
     public void FadeIn()
     {
-        FadeIn(null, FADE_IN_TIME);
+        FadeIn(null, fadeInTime);
     }
 
     public void FadeIn(Callback callback, float time)
@@ -39,7 +39,7 @@ public class Darkness : MonoBehaviour
 
     public void FadeOut(Callback callback)
     {
-        FadeOut(callback, FADE_OUT_TIME);
+        FadeOut(callback, fadeOutTime);
     }
 
     /// <summary>

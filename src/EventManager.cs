@@ -1,4 +1,3 @@
-using UnityEngine;
 using System.Collections.Generic;
 
 public delegate void EventHandler();
@@ -53,8 +52,8 @@ public static class EventManager
     }
 
     /// <summary>
-    /// Works on copies of the invocation lists taken before the first call, so a listener may add
-    /// or remove listeners while the event runs.
+    /// The delegates are taken before the first call, so a listener may add or remove listeners while
+    /// the event runs.
     /// </summary>
     public static void Invoke(string eventName, object arg)
     {
@@ -63,22 +62,8 @@ public static class EventManager
         argListeners.TryGetValue(eventName, out withArg);
         listeners.TryGetValue(eventName, out noArg);
 
-        if (withArg != null)
-            foreach (EventHandlerArg h in withArg.GetInvocationList())
-                if (IsAlive(h.Target)) h(arg);
-
-        if (noArg != null)
-            foreach (EventHandler h in noArg.GetInvocationList())
-                if (IsAlive(h.Target)) h();
-    }
-
-    /// <summary>
-    /// Listeners on destroyed components (left behind by a scene change) are skipped.
-    /// </summary>
-    static bool IsAlive(object target)
-    {
-        Object unityObject = target as Object;
-        return ReferenceEquals(unityObject, null) || unityObject;
+        if (withArg != null) withArg(arg);
+        if (noArg != null) noArg();
     }
 
     public static void ClearManager()

@@ -10,10 +10,10 @@ public class HUDController : MonoBehaviour
 
     // Shown instead of a count when the primary weapon has unlimited ammo (Weapon stores that as a
     // negative amount).
-    private const string UNLIMITED_AMMO = "∞";
-    private const float GLOW_PERIOD = 1f;
-    private const float GLOW_MIN_ALPHA = 0.2f;
-    private const float TIMER_MIN_ALPHA = 0.3f;
+    private const string unlimitedAmmo = "∞";
+    private const float glowPeriod = 1f;
+    private const float glowMinAlpha = 0.2f;
+    private const float timerMinAlpha = 0.3f;
 
     public GUITexture healthBar;
     public GUIText ammoText;
@@ -56,7 +56,7 @@ public class HUDController : MonoBehaviour
 
     public void SetAmmoAmount(int amount)
     {
-        ammoText.text = amount < 0 ? UNLIMITED_AMMO : amount.ToString();
+        ammoText.text = amount < 0 ? unlimitedAmmo : amount.ToString();
     }
 
     /// <summary>
@@ -82,8 +82,8 @@ public class HUDController : MonoBehaviour
         while (true)
         {
             t += Time.deltaTime;
-            // 1 -> GLOW_MIN_ALPHA -> 1 once per GLOW_PERIOD.
-            float dip = Mathf.PingPong(t * 2 * (1 - GLOW_MIN_ALPHA) / GLOW_PERIOD, 1 - GLOW_MIN_ALPHA);
+            // 1 -> glowMinAlpha -> 1 once per glowPeriod.
+            float dip = Mathf.PingPong(t * 2 * (1 - glowMinAlpha) / glowPeriod, 1 - glowMinAlpha);
             Color c = extraGlow.color;
             extraGlow.color = new Color(c.r, c.g, c.b, 1 - dip);
             yield return null;
@@ -111,7 +111,7 @@ public class HUDController : MonoBehaviour
         while (true)
         {
             t += Time.deltaTime;
-            float alpha = 1 - Mathf.PingPong(t * 2 * (1 - TIMER_MIN_ALPHA) / period, 1 - TIMER_MIN_ALPHA);
+            float alpha = 1 - Mathf.PingPong(t * 2 * (1 - timerMinAlpha) / period, 1 - timerMinAlpha);
             Color c = timerText.material.color;
             timerText.material.color = new Color(c.r, c.g, c.b, alpha);
             c = clock.color;

@@ -8,9 +8,9 @@ using System.Collections.Generic;
 /// </summary>
 public static class MainMenu
 {
-    private const float TAP_ZOOM_TIME = 0.2f;
-    private const float BUTTON_ZOOM = 0.1f;
-    private const float BUTTON_ZOOM_TIME = 0.2f;
+    private const float tapZoomTime = 0.2f;
+    private const float buttonZoom = 0.1f;
+    private const float buttonZoomTime = 0.2f;
 
     // Textures and rects being animated: a second tap does not zoom them again, so the animation
     // never starts from an already zoomed size.
@@ -25,10 +25,10 @@ public static class MainMenu
         if (animate) zooming.Add(button);
         Rect start = button.pixelInset;
         float t = 0;
-        while (t < TAP_ZOOM_TIME)
+        while (t < tapZoomTime)
         {
             t += Time.deltaTime;
-            float k = 1 - Mathf.Abs(2 * Mathf.Clamp01(t / TAP_ZOOM_TIME) - 1);
+            float k = 1 - Mathf.Abs(2 * Mathf.Clamp01(t / tapZoomTime) - 1);
             if (animate) button.pixelInset = Grow(start, zoom * k, zoom * k);
             yield return null;
         }
@@ -74,10 +74,10 @@ public static class MainMenu
     {
         Rect start = myRect.rect;
         float t = 0;
-        while (t < BUTTON_ZOOM_TIME)
+        while (t < buttonZoomTime)
         {
             t += Time.deltaTime;
-            float k = BUTTON_ZOOM * (1 - Mathf.Abs(2 * Mathf.Clamp01(t / BUTTON_ZOOM_TIME) - 1));
+            float k = buttonZoom * (1 - Mathf.Abs(2 * Mathf.Clamp01(t / buttonZoomTime) - 1));
             myRect.rect = Grow(start, start.width * k, start.height * k);
             yield return null;
         }

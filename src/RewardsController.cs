@@ -32,23 +32,13 @@ public class RewardsController : MonoBehaviour
         // Endless has no card. Each of the four card modes gives its card once per level.
         if (!Game.isMissionComplited || Game.gameMode == GameMode.Endless) return;
 
-        string levelName = LevelName();
+        string levelName = SelectLevelScreen.selectedLevelName;
         string modeKey = levelName + Game.gameMode;
         if (EncryptedPlayerPrefs.GetInt(modeKey, 0) == 1) return;
 
         EncryptedPlayerPrefs.SetInt(modeKey, 1);
         EncryptedPlayerPrefs.SetInt(levelName, EncryptedPlayerPrefs.GetInt(levelName, 0) + 1);
         Game.gainedCard = true;
-    }
-
-    /// <summary>
-    /// The level picked on the map; the loaded scene when the level was started directly.
-    /// </summary>
-    static string LevelName()
-    {
-        if (!string.IsNullOrEmpty(SelectLevelScreen.selectedLevelName))
-            return SelectLevelScreen.selectedLevelName;
-        return Application.loadedLevelName;
     }
 
     void OnDestroy()

@@ -12,9 +12,6 @@ public abstract class ScreenTestBase : TestBase
 {
 	protected const float Frame = 1f / 30;
 
-	// A fresh game starts with the lives window closed (Engine.Reset sends no OnDestroy).
-	protected ScreenTestBase() { LivesEndWindow.isActive = false; }
-
 	protected static int Lives => EncryptedPlayerPrefs.GetInt("PlayerLives");
 
 	protected static void Tap(Vector2 position)

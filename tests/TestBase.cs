@@ -14,6 +14,8 @@ public abstract class TestBase
 	{
 		Engine.Reset();
 		EventManager.ClearManager();
+		// A fresh game starts with the lives window closed (Engine.Reset sends no OnDestroy).
+		LivesEndWindow.isActive = false;
 		Scenes.Register();
 	}
 

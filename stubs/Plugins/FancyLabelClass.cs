@@ -5,8 +5,8 @@ using System.Collections.Generic;
 public static class FancyLabelClass
 {
     // Width of one character as a share of the font size, used to lay the runs side by side.
-    private const float CHAR_WIDTH_RATIO = 0.5f;
-    private const int DEFAULT_FONT_SIZE = 16;
+    private const float charWidthRatio = 0.5f;
+    private const int defaultFontSize = 16;
 
     /// <summary>
     /// Each run is drawn with GUI.Label in the colour of the tag before it (white before the first
@@ -41,7 +41,7 @@ public static class FancyLabelClass
         Font oldFont = style.font;
         if (normalFont != null) style.font = normalFont;
         style.alignment = TextAnchor.UpperLeft;
-        float charWidth = (style.fontSize > 0 ? style.fontSize : DEFAULT_FONT_SIZE) * CHAR_WIDTH_RATIO;
+        float charWidth = (style.fontSize > 0 ? style.fontSize : defaultFontSize) * charWidthRatio;
 
         float total = 0;
         foreach (string run in runs) total += run.Length * charWidth;
