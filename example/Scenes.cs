@@ -25,9 +25,10 @@ public static class Scenes
     public static Vector2 leftStick, rightStick;
 
     /// <summary>
-    /// Screen-space centre of the HUD's secondary-item button.
+    /// Screen-space centres of the HUD's secondary-item button and of the icons that switch the gun
+    /// and the item.
     /// </summary>
-    public static readonly Vector2 extraButton = new Vector2(960 - 140, 300);
+    public static readonly Vector2 extraButton = new Vector2(960 - 140, 300), primaryIcon = new Vector2(960 - 70, 580), secondIcon = new Vector2(960 - 240, 300);
 
     /// <summary>
     /// Prefabs of the level last built: one pickup per BonusType, and the crate BonusManager drops.
@@ -134,6 +135,11 @@ public static class Scenes
         // The secondary slot's button, above the right stick.
         hud.extraWeapon.transform.position = new Vector3(1, 0, 0);
         hud.extraWeapon.pixelInset = new Rect(-180, 260, 80, 80);
+        // The gun's icon in the top right corner, the item's left of the secondary button.
+        hud.primaryWeaponIcon.transform.position = new Vector3(1, 1, 0);
+        hud.primaryWeaponIcon.pixelInset = new Rect(-110, -100, 80, 80);
+        hud.secondWeaponIcon.transform.position = new Vector3(1, 0, 0);
+        hud.secondWeaponIcon.pixelInset = new Rect(-280, 260, 80, 80);
         // Before Game: its Start reads the level's duration before Game's Start fires "GameStarted".
         Add<Timer>(Obj("Timer", Vector3.zero));
         GameObject game = Obj("Game", Vector3.zero);
@@ -150,7 +156,19 @@ public static class Scenes
         GameObject tommy = Gun<TommyGun>("TommyGun", 150, 15, 8, Shot<SimpleBullet>("TommyBullet", 30, null));
         GameObject shotgun = Gun<ShotGun>("Shotgun", 30, 20, 1, Shot<SimpleBullet>("Pellet", 30, null), g => g.numberofdrops = 5);
         GameObject rockets = Gun<TommyGun>("RocketLauncher", 10, 100, 1, Shot<Rocket>("Rocket", 20, r => { r.damageRadius = 3; r.explosionPrefab = explosion; }));
-        GameObject flame = Gun<Flamethrower>("Flamethrower", 200, 10, 10, Shot<SimpleBullet>("FlameBullet", 30, null));
+        GameObject flame = Gun<Flamethrower>("Flamethrower", 200, 10, 10, Shot<SimpleBullet>("FlameBullet", 30, null), f =>
+        {
+            // Turned to the player's forward (the gun faces backwards); its particles reach 3 units.
+            GameObject fire = Obj("flame", Vector3.zero, 0, f.transform);
+            fire.transform.localRotation = Quaternion.Euler(0, 180, 0);
+            f.flame = fire.AddComponent<ParticleEmitter>();
+            f.flame.minEmission = f.flame.maxEmission = 20;
+            f.flame.localVelocity = new Vector3(0, 0, 6);
+            f.flame.maxEnergy = 0.5f;
+            WorldParticleCollider c = fire.AddComponent<WorldParticleCollider>();
+            c.sendCollisionMessage = true;
+            c.collidesWith = 1 << EnemyLayer | 1 << CrateLayer;
+        });
         GameObject grenades = Extra<Grenade>("Grenades", 3, g => { g.throwPower = 10; g.damageRadius = 3; g.explosionPrefab = explosion; });
         // Thrown from inside the player: the project's collision matrix lets it pass through its thrower.
         grenades.layer = ThrownLayer;

@@ -34,15 +34,21 @@ public class HUDController : MonoBehaviour
     }
 
     /// <summary>
-    /// The secondary slot is the item's button: a tap on it uses the current item.
+    /// The secondary slot is the item's button: a tap on it uses the current item. A tap on a
+    /// weapon icon switches to the next gun or item.
     /// </summary>
     void Update()
     {
         for (int i = 0; i < Input.touchCount; i++)
         {
             Touch touch = Input.GetTouch(i);
-            if (touch.phase == TouchPhase.Began && extraWeapon.HitTest(touch.position))
+            if (touch.phase != TouchPhase.Began) continue;
+            if (extraWeapon.HitTest(touch.position))
                 ExtraWeaponsController.instance.Shoot();
+            else if (primaryWeaponIcon.HitTest(touch.position))
+                PlayerWeaponController.instance.NextWeapon();
+            else if (secondWeaponIcon.HitTest(touch.position))
+                ExtraWeaponsController.instance.NextWeapon();
         }
     }
 

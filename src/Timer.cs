@@ -14,6 +14,7 @@ public class Timer : MonoBehaviour {
     private float sec;
 
     private float modeDuration = 180f;
+    private bool frozen;
 	public static bool isTimeFinished;
 
     public static Timer instance = null;
@@ -57,11 +58,16 @@ public class Timer : MonoBehaviour {
     }
     
     private void OnFreeze(object boolean){
-        if((bool)boolean)
+        if((bool)boolean){
+            // Only ticks that a pause stopped are restarted by the resume.
+            frozen = frozen || IsInvoking();
             StopTimer();
-        else
+        }
+        else if(frozen){
+            frozen = false;
             // Resumes from the time shown: StartTimer would count again from the full duration.
             InvokeRepeating(Game.gameMode == GameMode.Endless ? "CountUp" : "CountDown", 1, 1);
+        }
     }
     
     private void StartTimer(){

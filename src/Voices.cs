@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The hero's voice lines. A new line cuts off the one still playing.
+/// The hero's voice lines. A new line cuts off the one still playing; a weapon line waits for it to end.
 /// </summary>
 public class Voices : MonoBehaviour
 {
@@ -28,6 +28,7 @@ public class Voices : MonoBehaviour
 
     public static void PlayWeapons(AudioClip clip)
     {
+        if (instance == null || instance.source.isPlaying) return;
         Play(clip);
     }
 

@@ -31,4 +31,10 @@ public class Zombie : GetDamage
         EventManager.Invoke("EnemyKilled", type);
         ObjectPoolManager.DestroyPooled(gameObject);
     }
+
+    // A flame particle deals the flamethrower's damage, as a crate takes its 30.
+    void OnParticleCollision(GameObject other)
+    {
+        Damage(new BulletParams() { damage = Flamethrower.flameDamage, from = -other.transform.forward });
+    }
 }

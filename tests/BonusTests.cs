@@ -72,19 +72,20 @@ public class BonusCrateTests : TestBase
 	[Fact]
 	public void AShotCrateBreaksIntoItsBonusThenFadesBackToThePool()
 	{
+		// Burnt by the flamethrower's particles (30 each), two to a 50-health crate.
+		EncryptedPlayerPrefs.SetInt("FlamethrowerBought", 1);
+		EncryptedPlayerPrefs.SetString("Primary", "Flamethrower");
 		Scenes.StartLevel(1, GameMode.Robbery);
 		Engine.Run(0.5f);
-		GameObject crate = ObjectPoolManager.CreatePooled(Scenes.cratePrefab, new Vector3(0, 0.5f, 4), Quaternion.identity);
+		GameObject crate = ObjectPoolManager.CreatePooled(Scenes.cratePrefab, new Vector3(0, 0.5f, 3), Quaternion.identity);
 		Engine.Step(1 / 30f);
-		crate.SendMessage("OnParticleCollision", PlayerController.instance.gameObject);
-		Assert.True(crate.collider.enabled);
 
 		Hold(Scenes.rightStick, new Vector2(0, 60), 2, () => !crate.collider.enabled);
 
 		Assert.Equal(2, Engine.log.Count(l => l == "play boxHit"));
 		Assert.True(Logged("play boxCrash"));
 		Assert.NotNull(GameObject.Find("BrokenBox(Clone)"));
-		Collider bonus = Physics.OverlapSphere(new Vector3(0, 0.3f, 4), 0.1f, 1 << (int)Layer.pickup).Single();
+		Collider bonus = Physics.OverlapSphere(new Vector3(0, 0.3f, 3), 0.1f, 1 << (int)Layer.pickup).Single();
 		Assert.Contains(bonus.name.Replace("(Clone)", ""), crate.GetComponent<BonusBox>().bonuses.Select(b => b.name));
 		Engine.Run(3);
 		Assert.False(crate.activeSelf);
@@ -187,9 +188,11 @@ public class SecondaryWeaponTests : TestBase
 		GameObject mines = WeaponController.allPrefabs["Mines"];
 		x.AddWeapon(mines);
 		Assert.Equal("2/99", Hud.extraAmmo.text);
-		x.NextWeapon();
+		Engine.Touch(Scenes.secondIcon);
+		Engine.Step(1 / 30f);
 		Assert.Equal("3/99", Hud.extraAmmo.text);
-		x.NextWeapon();
+		Engine.Touch(Scenes.secondIcon);
+		Engine.Step(1 / 30f);
 		Assert.Equal(mines.GetComponent<Mine>().weaponIcon, Hud.secondWeaponIcon.texture);
 
 		x.Shoot();

@@ -228,12 +228,16 @@ public class TimerTests : LevelTestBase
 		Load(GameMode.Attack);
 		Assert.Equal("2:30", Hud.timerText.text);
 		RunTo("2:28");
+		// A resume notice with no pause before it, as Unity sends one as scripts start.
+		Engine.Pause(false);
+		Run(2);
+		Assert.Equal("2:26", Hud.timerText.text);
 		EventManager.Invoke("FreezGame", true);
 		Run(3);
-		Assert.Equal("2:28", Hud.timerText.text);
+		Assert.Equal("2:26", Hud.timerText.text);
 		EventManager.Invoke("FreezGame", false);
 		Run(1);
-		Assert.Equal("2:27", Hud.timerText.text);
+		Assert.Equal("2:25", Hud.timerText.text);
 		RunTo("0:30");
 		Assert.Equal(Color.yellow, Hud.clock.color);
 		Run(0.4f);

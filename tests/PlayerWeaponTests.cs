@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
@@ -166,9 +167,17 @@ public class PrimaryWeaponTests : PlayerLevelTest
 	{
 		Level("Flamethrower");
 		Flamethrower f = (Flamethrower)Gun;
+		// In the flame's reach of 3 units, and one beyond it on the same line.
+		Zombie(1).transform.position = new Vector3(0, 0, 2.5f);
+		Zombie(2).transform.position = new Vector3(0, 0, 5);
+		Zombie far = Zombie(2);
 		Hold(0.5f, null, Up);
 		Assert.True(f.flame.emit);
 		Assert.Equal(195, f.ammo);
+		Hold(1.5f, null, Up);
+		Assert.True(GameObject.Find("Zombie1") == null);
+		Assert.Equal(2, EnemiesManager.instance.enemyCount);
+		Assert.True(far.gameObject.activeSelf);
 		Hold(0.1f, null, null);
 		Assert.False(f.flame.emit);
 	}
@@ -181,7 +190,7 @@ public class PrimaryWeaponTests : PlayerLevelTest
 		string seen = "";
 		for (int i = 0; i < 5; i++)
 		{
-			pwc.NextWeapon();
+			Engine.Touch(Scenes.primaryIcon);
 			Engine.Step(1f / 30);
 			seen += Gun.weaponID + (light.material.color.r == 0 ? "+ " : " ");
 		}
@@ -231,7 +240,8 @@ public class BulletTests : PlayerLevelTest
 	[Fact]
 	public void EnemyBulletCostsThePlayerHealth()
 	{
-		Level();
+		// The idle minigun's line waits for the hurt line.
+		Level("TommyGun");
 		GameObject prefab = Engine.Prefab(new GameObject("EnemyBullet"));
 		prefab.AddComponent<EnemyBullet>().moveSpeed = 10;
 		EnemyBullet b = ObjectPoolManager.CreatePooled(prefab, new Vector3(0, 0.5f, 4), Quaternion.LookRotation(Vector3.back)).GetComponent<EnemyBullet>();
@@ -240,6 +250,7 @@ public class BulletTests : PlayerLevelTest
 		Engine.Run(1);
 		Assert.Equal(140, HealthBar, 1);
 		Assert.True(Logged("play gotdamage"));
+		Assert.DoesNotContain("play minigun", Engine.log.Skip(Engine.log.IndexOf("play gotdamage")));
 	}
 }
 

@@ -39,6 +39,7 @@ public static class Engine
     static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
     static readonly Dictionary<(Type, string, Type, bool), MethodInfo> methods = new Dictionary<(Type, string, Type, bool), MethodInfo>();
     static HashSet<(int, int)> touching = new HashSet<(int, int)>();
+    static System.Random particleRandom = new System.Random(RandomSeed);
     static string pendingLevel;
     static double now, real;
     static int quiet;
@@ -88,6 +89,7 @@ public static class Engine
         Time.frameCount = 0;
         Time.timeScale = 1f;
         Random.seed = RandomSeed;
+        particleRandom = new System.Random(RandomSeed);
         platform = RuntimePlatform.WindowsEditor;
         systemLanguage = SystemLanguage.English;
         Screen.SetResolution(960, 640, false);
@@ -120,6 +122,7 @@ public static class Engine
             (touches, nextTouches) = (nextTouches, new List<UnityEngine.Touch>());
             (keys, nextKeys) = (nextKeys, new HashSet<KeyCode>());
             MoveAndTrigger();
+            EmitParticles();
             foreach (MonoBehaviour mb in Behaviours())
             {
                 if (!mb.dead && mb.isOn && !mb.started)
@@ -501,6 +504,23 @@ public static class Engine
         {
             Hit(a, b);
             Hit(b, a);
+        }
+    }
+
+    // Legacy particles, each sent at once along its path: the first collider in reach gets the message, as a cast finds it.
+    static void EmitParticles()
+    {
+        foreach (ParticleEmitter e in Live().SelectMany(g => g.components).OfType<ParticleEmitter>().Where(e => e.emit).ToList())
+        {
+            e.due += (float)(e.minEmission + particleRandom.NextDouble() * (e.maxEmission - e.minEmission)) * Time.deltaTime;
+            WorldParticleCollider w = e.GetComponent<WorldParticleCollider>();
+            for (; e.due >= 1f; e.due--)
+            {
+                if (w && w.sendCollisionMessage && Physics.Raycast(e.transform.position, e.transform.forward, out RaycastHit hit, e.localVelocity.magnitude * e.maxEnergy, w.collidesWith))
+                {
+                    Deliver(hit.collider.go, "OnParticleCollision", e.gameObject, true);
+                }
+            }
         }
     }
 

@@ -93,12 +93,23 @@ public class Camera : Behaviour
     public static Camera main => Engine.Live().ConvertAll(g => g.GetComponent<Camera>()).Find(c => c && c.enabled);
 }
 
+// While emit is on, Engine.Step sends minEmission..maxEmission particles a second along the emitter's forward, at
+// localVelocity's speed, living maxEnergy seconds; nothing is drawn.
 public class ParticleEmitter : Component
 {
     public bool emit = true;
-    public float minEmission = 50f, maxEmission = 50f;
+    public float minEmission = 50f, maxEmission = 50f, maxEnergy = 1f;
+    public Vector3 localVelocity;
+    internal float due;
 
     public void Emit() { }
+}
+
+// With sendCollisionMessage, the first collider in collidesWith on a particle's path gets OnParticleCollision(emitter's object).
+public class WorldParticleCollider : Component
+{
+    public bool sendCollisionMessage;
+    public int collidesWith = -1;
 }
 
 public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
@@ -193,18 +204,23 @@ public class AudioSource : Behaviour
     public float volume = 1f;
     public bool loop;
 
-    public bool isPlaying { get; private set; }
+    bool playing;
+    float endsAt;
+
+    // A clip that does not loop ends after its length.
+    public bool isPlaying => playing && (loop || Time.realtimeSinceStartup < endsAt);
 
     public void Play()
     {
         if (isActiveAndEnabled)
         {
-            isPlaying = true;
+            playing = true;
+            endsAt = Time.realtimeSinceStartup + (clip ? clip.length : 0f);
             Engine.log.Add("play " + ClipName(clip));
         }
     }
 
-    public void Stop() => isPlaying = false;
+    public void Stop() => playing = false;
     public void PlayOneShot(AudioClip clip) => PlayOneShot(clip, 1f);
 
     public void PlayOneShot(AudioClip clip, float volumeScale)
