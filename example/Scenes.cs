@@ -78,7 +78,8 @@ public static class Scenes
                 string n = levelNames[i];
                 s.levels[i] = new LevelIconButton { levelName = n, levelNumber = i + 1, needCards = i * 3, icon = Tex(n + "Icon", 128, 128), blockedIcon = Tex(n + "Locked", 128, 128) };
             }
-            s.cardsIcons = new Texture[6];
+            // One badge for each count of cards a level holds, one to four.
+            s.cardsIcons = new Texture[4];
             for (int i = 0; i < s.cardsIcons.Length; i++)
                 s.cardsIcons[i] = Tex("cards" + i, 48, 64);
             s.clubs = Tex("clubs", 128, 180);
@@ -107,17 +108,19 @@ public static class Scenes
             s.retrybutton = Gui("retrybutton", t, bottom, new Rect(-150, 20, 90, 40), null);
             s.mapbutton = Gui("mapbutton", t, bottom, new Rect(-45, 20, 90, 40), null);
             s.nextbutton = Gui("nextbutton", t, bottom, new Rect(60, 20, 90, 40), null);
+            // Not scaled by the screen: above the map button in screen pixels.
+            s.leaderBoardGT = Gui("leaderBoardGT", t, bottom, new Rect(-60, 140, 120, 60), null);
         });
     }
 
     /// <summary>
-    /// One builder for the five levels. The number of money bags is the level's Robbery (and
-    /// Defend) count for Level.curentLevelNumber (level 1 when unset).
+    /// One builder for the five levels. Robbery and Defend each get their own money bags, the
+    /// level's count of that mode for Level.curentLevelNumber (level 1 when unset). What belongs
+    /// to one mode carries an AutoModeDestroyer, which removes it in the others.
     /// </summary>
     static void LevelScene()
     {
         int number = Mathf.Clamp(Level.curentLevelNumber, 1, levelNames.Length);
-        int bagCount = GameCalculator.levels_params[GameMode.Robbery][number - 1].bags;
         Vector3 basePosition = new Vector3(0, 0, -6);
 
         GameObject cam = Obj("MainCamera", new Vector3(0, 18, -14));
@@ -235,14 +238,20 @@ public static class Scenes
         Sphere(bases, 1.5f, true, Vector3.zero);
         // Bags on a half circle behind the base, so each trip to the base is a straight line.
         List<Transform> robberyTargets = new List<Transform>();
-        for (int i = 0; i < bagCount; i++)
+        foreach (GameMode mode in new[] { GameMode.Robbery, GameMode.Defend })
         {
-            float a = bagCount == 1 ? Mathf.PI / 2 : Mathf.PI * i / (bagCount - 1);
-            GameObject bag = Obj("MoneyBag" + (i + 1), basePosition + new Vector3(5 * Mathf.Cos(a), 0, -5 * Mathf.Sin(a)), BagLayer);
-            Add<MoneyBag>(bag, m => m.bag = bag.transform);
-            Sphere(bag, 0.5f, true, Vector3.zero);
-            robberyTargets.Add(bag.transform);
-            robberyTargets.Add(bases.transform);
+            int bagCount = GameCalculator.levels_params[mode][number - 1].bags;
+            for (int i = 0; i < bagCount; i++)
+            {
+                float a = bagCount == 1 ? Mathf.PI / 2 : Mathf.PI * i / (bagCount - 1);
+                GameObject bag = Obj("MoneyBag" + (i + 1), basePosition + new Vector3(5 * Mathf.Cos(a), 0, -5 * Mathf.Sin(a)), BagLayer);
+                Add<MoneyBag>(bag, m => m.bag = bag.transform);
+                Add<AutoModeDestroyer>(bag, d => d.mode = mode);
+                Sphere(bag, 0.5f, true, Vector3.zero);
+                if (mode != GameMode.Robbery) continue;
+                robberyTargets.Add(bag.transform);
+                robberyTargets.Add(bases.transform);
+            }
         }
 
         Player(magnum, grenades, mines, dynamite, sentry, shield);
@@ -257,9 +266,12 @@ public static class Scenes
 
         GameObject truck = Obj("MoneyTruck", new Vector3(12, 0, -12), ObstacleLayer);
         Add<MoneyTruck>(truck);
+        Add<AutoModeDestroyer>(truck, d => d.mode = GameMode.Attack);
         Sphere(truck, 1.5f, false, Vector3.zero);
         GameObject c4 = Obj("C4", new Vector3(9, 0, -10));
+        // The plant spot: the C4 itself hides in its Awake, before an AutoModeDestroyer could start.
         GameObject point = Obj("C4Point", Vector3.zero, C4PointLayer, c4.transform);
+        Add<AutoModeDestroyer>(point, d => d.mode = GameMode.Attack);
         Sphere(point, 1, true, Vector3.zero);
         GameObject sphere = Obj("C4Sphere", Vector3.zero, 0, c4.transform);
         sphere.AddComponent<MeshRenderer>();

@@ -581,7 +581,7 @@ class StatisticScreen: BaseGUI{
                 EncryptedPlayerPrefs.SetInt("playerExp", totalPlayerExp);
                 
                 if(level == GameCalculator.level.Length){
-                    totalExp.Text = "Maximum"; 
+                    totalExp.Text = Localizer.Instance.Maximum(); 
                     l1.enabled = l2.enabled = false;
                     DoneFilling();
                     yield break;
@@ -672,6 +672,11 @@ class StatisticScreen: BaseGUI{
                 // the shop.
                 darkness.FadeOut( (waslevelup) ? new Callback(GameManager.Levelling) :new Callback(GameManager.Shop) );			
 			}
+            
+            // Hidden outside Endless, where HitTest never hits it.
+            if(CheckButtonTouch( leaderBoardGT, touchPos )){
+                EventManager.Invoke("ShowLeaders");
+            }
         }
     }
     

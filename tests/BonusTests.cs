@@ -300,13 +300,15 @@ public class AutoModeDestroyerTests : TestBase
 	public void ObjectsPlacedForAnotherModeAreRemoved()
 	{
 		Scenes.StartLevel(1, GameMode.Attack);
-		GameObject robbery = new GameObject("RobberyOnly");
-		robbery.AddComponent<AutoModeDestroyer>().mode = GameMode.Robbery;
-		GameObject attack = new GameObject("AttackOnly");
-		attack.AddComponent<AutoModeDestroyer>().mode = GameMode.Attack;
 		Engine.Step(1 / 30f);
+		Assert.Empty(Physics.OverlapSphere(Base.instance.center, 20, 1 << Scenes.BagLayer));
+		Assert.NotNull(GameObject.Find("MoneyTruck"));
+		Assert.NotNull(GameObject.Find("C4Point"));
 
-		Assert.True(robbery == null);
-		Assert.True(attack != null);
+		Scenes.StartLevel(1, GameMode.Robbery);
+		Engine.Step(1 / 30f);
+		Assert.Equal(3, Physics.OverlapSphere(Base.instance.center, 20, 1 << Scenes.BagLayer).Length);
+		Assert.Null(GameObject.Find("MoneyTruck"));
+		Assert.Null(GameObject.Find("C4Point"));
 	}
 }

@@ -294,18 +294,18 @@ public class AchievementsTests : LevelTestBase
 	{
 		Load(GameMode.Robbery);
 		EventManager.Invoke("ScoreUpdate", 2999);
-		Assert.True(Logged("MafiaRushKillingMachine") && !Logged("MafiaRushGodfather"));
+		Assert.True(Logged("KillingMachine") && !Logged("Godfather"));
 		Fire("ScoreUpdate", 2, 3000);
 		EventManager.Invoke("EarnedScore", 200);
 		PlayerController.instance.Damage(1);
 		Fire("EarnedScore", 2, 100);
-		Assert.False(Logged("MafiaRushSkillful"));
+		Assert.False(Logged("Skillful"));
 		Fire("EarnedScore", 2, 100);
 		Fire("Shoot", 10);
 		Fire("BulletHit", 10);
 		Fire("Shoot", 1000);
 		Fire("BulletHit", 650);
-		Assert.False(Logged("MafiaRushSniper"));
+		Assert.False(Logged("Sniper"));
 		Fire("BulletHit", 1000);
 		Fire("EnemyKilled", 19, 2);
 		Fire("EnemyKilled", 9, 3);
@@ -313,14 +313,14 @@ public class AchievementsTests : LevelTestBase
 		Load(GameMode.Robbery);
 		Fire("EnemyKilled", 1, 2);
 		Fire("EnemyKilled", 1, 3);
-		Assert.False(Logged("MafiaRushWildman") || Logged("MafiaRushAdrenaline"));
+		Assert.False(Logged("Wildman") || Logged("Adrenaline"));
 		Fire("EnemyKilled", 20, 2);
 		Fire("EnemyKilled", 10, 3);
 		Fire("BagReturned", 14);
-		Assert.False(Logged("MafiaRushMadPostman"));
+		Assert.False(Logged("MadPostman"));
 		Fire("BagReturned", 2);
 		foreach (string id in new[] { "Godfather", "KillingMachine", "ToughGuy", "Desperate1", "Skillful", "Sniper", "Wildman", "Adrenaline", "MadPostman" })
-			Assert.Equal(1, LogCount("UnlockAchievement(MafiaRush" + id + ")"));
+			Assert.Equal(1, Engine.log.Count(l => l.Contains("UnlockAchievement(") && l.EndsWith(id + ")")));
 	}
 }
 

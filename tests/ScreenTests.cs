@@ -55,7 +55,7 @@ public class SelectLevelTests : ScreenTestBase
 		Engine.platform = RuntimePlatform.Android;
 		UnityEngine.Random.seed = 0;
 		EncryptedPlayerPrefs.SetInt("unlockLevels", 0);
-		EncryptedPlayerPrefs.SetInt("gas", 2);
+		EncryptedPlayerPrefs.SetInt("gas", 4);
 		EncryptedPlayerPrefs.SetInt("slums", 1);
 		foreach (string level in Scenes.levelNames)
 			EncryptedPlayerPrefs.SetInt(level + GameMode.Robbery, 1);
@@ -65,6 +65,7 @@ public class SelectLevelTests : ScreenTestBase
 		Assert.True(Logged("play menuMusic"));
 		Assert.True(Logged("AdMobController.TryShow()"));
 		Assert.Contains(Engine.gui, g => g.texture == s.levels[1].icon);
+		Assert.Contains(Engine.gui, g => g.texture == s.cardsIcons[3]);
 		Tap(Drawn(t => t == s.levels[2].blockedIcon));
 		Assert.True(Logged("play wrongClick"));
 		Engine.Run(3);
@@ -157,7 +158,8 @@ public class StatisticScreenTests : ScreenTestBase
 		Assert.False(r.lvcompleted.enabled);
 		Assert.Equal("368", GameObject.Find("lvcompleted(Clone)").GetComponent<SysFontText>().Text);
 		Assert.Equal(new[] { "12", " kills x ", " 30", " time" }, Engine.gui.Select(g => g.text).Where(t => !string.IsNullOrEmpty(t)));
-		EventManager.Invoke("ShowLeaders");
+		Engine.Run(1);
+		Tap(r.leaderBoardGT.GetScreenRect().center);
 		Assert.True(Logged("ShowLeaderBoardScores(slumsEndlessScore)"));
 
 		Engine.Run(1);

@@ -198,9 +198,11 @@ public static class Engine
 
     internal static void LoadLevel(string name)
     {
+        // As in Unity, a level not in the build gets an error line and the current scene stays.
         if (!scenes.ContainsKey(name))
         {
-            throw new ArgumentException("Level '" + name + "' is not registered with Engine.AddScene");
+            Debug.LogError("Level '" + name + "' couldn't be loaded because it has not been added to the build settings.");
+            return;
         }
         if (inFrame)
         {
