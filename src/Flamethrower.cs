@@ -20,7 +20,7 @@ public class Flamethrower : Weapon
 
     public override void Shoot()
     {
-        if (isShooting || Game.instance.playerIsDead || Game.justExitedFromPause) return;
+        if (isShooting || Game.instance.playerIsDead || Game.justExitedFromPause || ammo == 0) return;
         flame.emit = true;
         stopShooting = false;
         // Seconds per ammo unit, e.g. 10 shots per second gives 0.1 s. The float cast avoids

@@ -185,6 +185,7 @@ public class PrimaryWeaponTests : PlayerLevelTest
 	[Fact]
 	public void SwitchingGoesRoundThePurchasedRingAndHolyIsGreen()
 	{
+		EncryptedPlayerPrefs.SetInt("FlamethrowerAmmo", 0);
 		Level("Magnum", 1, AddHolyGun, "TommyGun", "Shotgun", "Flamethrower");
 		Renderer light = pwc.splashLight.renderer;
 		string seen = "";
@@ -193,6 +194,13 @@ public class PrimaryWeaponTests : PlayerLevelTest
 			Engine.Touch(Scenes.primaryIcon);
 			Engine.Step(1f / 30);
 			seen += Gun.weaponID + (light.material.color.r == 0 ? "+ " : " ");
+			Flamethrower f = Gun as Flamethrower;
+			if (f == null) continue;
+			// An empty tank, held, neither flames nor spends.
+			Hold(0.5f, null, Up);
+			Assert.False(f.flame.emit);
+			Assert.Equal(0, f.ammo);
+			Assert.Equal("0", Ammo);
 		}
 		Assert.Equal("TommyGun Shotgun Flamethrower HolyGun+ Magnum ", seen);
 	}
