@@ -64,7 +64,6 @@ public class BonusBox:GetDamage
         if (curentHealth <= 0)
 		{
 			destroyed=true;
-            _sm.PlayFX(_sm.boxCrash);
             Destroy();
 		}
     }

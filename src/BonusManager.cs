@@ -82,6 +82,7 @@ public class BonusManager:MonoBehaviour
         {
             bonuses[r] = bonuses[0];
             bonus = bonuses[0];
+            bt = bonus.GetComponent<Bonus>().bonusType;
         }
         // Same type as the latest untaken crate: retry in half a second instead of emitting it
         // twice in a row.
@@ -137,6 +138,7 @@ public class BonusManager:MonoBehaviour
 
     void OnDestroy()
     {
+        EventManager.RemoveListener("GameStarted", StartIt);
         EventManager.RemoveListener("BonusTaken", OnBonusTaken);
     }
 }

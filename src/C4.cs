@@ -22,7 +22,7 @@ public class C4 : MonoBehaviour
 	{
 		// Only one C4 is meant to exist. The object starts inactive, and c4point is detached so it
 		// stays in the world while the C4 is hidden.
-		if (instance) Destroy(gameObject);
+		if (instance) { Destroy(gameObject); return; }
 		instance = this;
 		transform.parent = null;
 		sphere.transform.localScale *= radius;

@@ -16,7 +16,7 @@ public class EnemyBullet : Bullet
 		{
 			hitTransform = hit.transform;
 			param.from = -forward;
-			hitTransform.SendMessage("Damage", damage, SendMessageOptions.DontRequireReceiver);
+			hitTransform.SendMessage("Damage", param, SendMessageOptions.DontRequireReceiver);
 			// On a hit, the bullet is shifted 100 units along its local x before going back to the
 			// pool.
 			thisTransform.Translate(new Vector3(100, 0, 0));

@@ -53,7 +53,6 @@ public class ExtraWeaponsController : MonoBehaviour {
         {
             NextWeaponWithAmmo();
         }
-        NextWeaponWithAmmo();
         // Persists ammo at game over. Removed in OnDisable.
         EventManager.AddListener("GameOver", EndGame);
     }
@@ -148,9 +147,9 @@ public class ExtraWeaponsController : MonoBehaviour {
 
     public void SetWeaponByID(string id)
     {
-        if (!string.IsNullOrEmpty(WeaponController.secondEquiped))
+        if (!string.IsNullOrEmpty(id))
         {
-            GameObject weprefab = WeaponController.allPrefabs[WeaponController.secondEquiped];
+            GameObject weprefab = WeaponController.allPrefabs[id];
             SetWeapon(weprefab);
         }
     }

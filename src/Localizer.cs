@@ -162,8 +162,8 @@ public sealed class Localizer : ScriptableObject
 
     public string Kills()
     {
-        if (isko) return "임무";
-        if (istw) return "關卡";
+        if (isko) return "처치";
+        if (istw) return "擊殺";
         if (isrus) return "убил";
 
         return "kills";

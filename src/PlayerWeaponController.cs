@@ -184,12 +184,14 @@ public class PlayerWeaponController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Weapons whose ammo is 0 are passed over.
+	/// Weapons whose ammo is 0 are passed over. With every weapon empty, it stops after one round
+	/// of the ring.
 	/// </summary>
 	public void NextWeaponWithAmmo()
 	{
 		NextWeapon();
-		while (primaryWeapon.ammo == 0) {
+		int tries = WeaponController.purchasedPrimaryWeapons.Count;
+		while (primaryWeapon.ammo == 0 && --tries > 0) {
 			NextWeapon ();
 		}
 	}

@@ -514,6 +514,7 @@ public class SelectLevelScreen : BaseGUI
             ToggleTexts(false);
             return;
         }
+        ToggleTexts(true);
 
         var style = GUI.skin.GetStyle("Label");
         style.alignment = TextAnchor.UpperCenter;
@@ -584,6 +585,7 @@ public class SelectLevelScreen : BaseGUI
         }
         else
         {
+            endleText.FontColor = Color.white;
             if (MainMenu.Button(this, endlessRect, jocker, null, false) && darkness.isFaded && LifeTimeController.IsAllowToPlay(true))
             {
                 MakeSound();
@@ -624,7 +626,7 @@ public class SelectLevelScreen : BaseGUI
     void StartLevel()
     {
         LifeTimeController.ReduceLive();
-        GameManager.StartNewGame(selectedlevel.levelName);
+        GameManager.StartNewGame(selectedLevelName);
     }
 
     /// <summary>

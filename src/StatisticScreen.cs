@@ -271,7 +271,7 @@ class StatisticScreen: BaseGUI{
         // Card texture depends on the mode. Modes not listed keep the texture assigned in the
         // scene.
         if(Game.gainedCard && Game.isMissionComplited){
-            lvcompleted.transform.position += Vector3.up * 18f;
+            lvcompleted.transform.position += Vector3.up * 0.18f;
             lvcompleted.Text = Localizer.Instance.GotAce();
             switch (Game.gameMode)
             {

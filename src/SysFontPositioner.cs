@@ -20,7 +20,7 @@ public class SysFontPositioner: MonoBehaviour
 		// Pixel-to-local scale factors; they depend on the camera's orthographic size and aspect,
 		// so positions follow resolution.
 		var toLocalWidth=(cam.orthographicSize*2000*cam.aspect/cam.pixelWidth)/1000*3.43f;
-		var toLocalHeight=(cam.orthographicSize*2000*cam.aspect/cam.pixelHeight)/1000*3.43f;
+		var toLocalHeight=(cam.orthographicSize*2000/cam.pixelHeight)/1000*3.43f;
 		switch(anchor){
 			case AnchorType.Left:
 				// offset is in tenths of the screen: offset.x = 1 shifts the label by 10% of

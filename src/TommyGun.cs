@@ -70,7 +70,7 @@ public class TommyGun : Weapon
             sm.PlayFX(soundfx);
             Bullet b = bullets.Dequeue();
             b.transform.position = firePointTransform.position;
-            b.transform.LookAt(AutoAim());
+            b.transform.LookAt(AutoAim() + rnd);
             b.Init();
             EventManager.Invoke("Shoot");
             bullets.Enqueue(b);

@@ -205,6 +205,18 @@ public class SecondaryWeaponTests : TestBase
 		Assert.Equal("4/99", Hud.extraAmmo.text);
 	}
 
+	[Fact]
+	public void TheFirstItemWithAmmoStaysAtStartAndAnItemCanBePickedByItsID()
+	{
+		EncryptedPlayerPrefs.SetInt("MinesBought", 1);
+		Scenes.StartLevel(1, GameMode.Robbery);
+		Engine.Step(1 / 30f);
+		Assert.Equal("3/99", Hud.extraAmmo.text);
+
+		ExtraWeaponsController.instance.SetWeaponByID("Mines");
+		Assert.Equal("2/99", Hud.extraAmmo.text);
+	}
+
 	static GameObject Use(string id)
 	{
 		for (int i = 0; i < 4 && Hud.secondWeaponIcon.texture != WeaponController.allPrefabs[id].GetComponent<ExtraWeapon>().weaponIcon; i++)

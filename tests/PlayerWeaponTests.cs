@@ -151,6 +151,17 @@ public class PrimaryWeaponTests : PlayerLevelTest
 	}
 
 	[Fact]
+	public void WithEveryGunEmptyTheSearchForAmmoStopsAfterOneRound()
+	{
+		EncryptedPlayerPrefs.SetInt("MagnumAmmo", 0);
+		EncryptedPlayerPrefs.SetInt("ShotgunAmmo", 0);
+		Assert.True(System.Threading.Tasks.Task.Run(() => Level("Shotgun")).Wait(10000));
+		Hold(0.5f, null, Up);
+		Assert.Equal(0, shots);
+		Assert.Equal("Shotgun", Gun.weaponID);
+	}
+
+	[Fact]
 	public void ShotgunFiresItsPelletsForOneAmmo()
 	{
 		Level("Shotgun");
@@ -259,6 +270,15 @@ public class BulletTests : PlayerLevelTest
 		Assert.Equal(140, HealthBar, 1);
 		Assert.True(Logged("play gotdamage"));
 		Assert.DoesNotContain("play minigun", Engine.log.Skip(Engine.log.IndexOf("play gotdamage")));
+
+		// Anything else on the bullet's layers that takes damage gets the bullet's params.
+		Dummy d = Target(new Vector3(6, 0, 0), 0.6f);
+		d.gameObject.layer = Scenes.ObstacleLayer;
+		b = ObjectPoolManager.CreatePooled(prefab, new Vector3(6, 1, 4), Quaternion.LookRotation(Vector3.back)).GetComponent<EnemyBullet>();
+		b.damage = 30;
+		b.Init();
+		Engine.Run(1);
+		Assert.Equal(new[] { 30 }, d.hits);
 	}
 }
 

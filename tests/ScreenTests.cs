@@ -75,6 +75,8 @@ public class SelectLevelTests : ScreenTestBase
 		Assert.Equal(new[] { s.clubs, s.cardback, s.cardback, s.cardback, s.cardback }, Cards(s));
 		Tap(Drawn(t => t == s.cardback, 1));
 		Assert.Equal("SelectLevel", Application.loadedLevelName);
+		// The back key during the fade closes the cards; the picked level still starts.
+		Engine.Key(KeyCode.Escape);
 		Engine.Run(2);
 
 		Assert.Equal(GameMode.Attack, Game.gameMode);
@@ -137,6 +139,7 @@ public class StatisticScreenTests : ScreenTestBase
 		Assert.Equal(new[] { "x 4", "x 2", "x 1", "$440" }, new[] { r.cost1, r.loot_got, r.got2, r.total2 }.Select(t => t.Text));
 		Assert.True(r.caricon.enabled && !r.bagicon.enabled);
 		Assert.Equal(Localizer.Instance.GotAce(), r.lvcompleted.Text);
+		Assert.InRange(r.lvcompleted.transform.position.y, 0.01f, 1f);
 		Assert.Same(r.hearts, r.card.texture);
 		Assert.Equal(4, Lives);
 		Assert.Equal(4, EncryptedPlayerPrefs.GetInt("slumsKills"));
@@ -248,9 +251,9 @@ public class SysFontPositionerTests : ScreenTestBase
 		Engine.Step(Frame);
 
 		// On 960x640 with the camera's orthographic size 320, a pixel is 3.43 local units across
-		// and 5.145 up: Left 1 is 96 px right of the left edge, Right -1 96 px left of the right.
+		// and up: Left 1 is 96 px right of the left edge, Right -1 96 px left of the right.
 		Assert.Equal(new[] { -1317.12f, 1317.12f, 329.28f, 5 }, labels.Select(l => (float)Math.Round(l.localPosition.x, 2)));
-		Assert.Equal(new[] { 6, 6, 329.28f, 6 }, labels.Select(l => (float)Math.Round(l.localPosition.y, 2)));
+		Assert.Equal(new[] { 6, 6, 219.52f, 6 }, labels.Select(l => (float)Math.Round(l.localPosition.y, 2)));
 	}
 }
 
