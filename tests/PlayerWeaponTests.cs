@@ -151,11 +151,12 @@ public class PrimaryWeaponTests : PlayerLevelTest
 	}
 
 	[Fact]
-	public void WithEveryGunEmptyTheSearchForAmmoStopsAfterOneRound()
+	public async System.Threading.Tasks.Task WithEveryGunEmptyTheSearchForAmmoStopsAfterOneRound()
 	{
 		EncryptedPlayerPrefs.SetInt("MagnumAmmo", 0);
 		EncryptedPlayerPrefs.SetInt("ShotgunAmmo", 0);
-		Assert.True(System.Threading.Tasks.Task.Run(() => Level("Shotgun")).Wait(10000));
+		var start = System.Threading.Tasks.Task.Run(() => Level("Shotgun"));
+		Assert.Same(start, await System.Threading.Tasks.Task.WhenAny(start, System.Threading.Tasks.Task.Delay(10000)));
 		Hold(0.5f, null, Up);
 		Assert.Equal(0, shots);
 		Assert.Equal("Shotgun", Gun.weaponID);
