@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
@@ -151,12 +152,12 @@ public class PrimaryWeaponTests : PlayerLevelTest
 	}
 
 	[Fact]
-	public async System.Threading.Tasks.Task WithEveryGunEmptyTheSearchForAmmoStopsAfterOneRound()
+	public async Task WithEveryGunEmptyTheSearchForAmmoStopsAfterOneRound()
 	{
 		EncryptedPlayerPrefs.SetInt("MagnumAmmo", 0);
 		EncryptedPlayerPrefs.SetInt("ShotgunAmmo", 0);
-		var start = System.Threading.Tasks.Task.Run(() => Level("Shotgun"));
-		Assert.Same(start, await System.Threading.Tasks.Task.WhenAny(start, System.Threading.Tasks.Task.Delay(10000)));
+		var start = Task.Run(() => Level("Shotgun"));
+		Assert.Same(start, await Task.WhenAny(start, Task.Delay(10000)));
 		Hold(0.5f, null, Up);
 		Assert.Equal(0, shots);
 		Assert.Equal("Shotgun", Gun.weaponID);
