@@ -103,7 +103,7 @@ public class AchievementsController : MonoBehaviour
 		// and qualifies.
 		if (totalShoots > 300)
 		{
-			float accuracy = (float)totalAimHits / (float)totalShoots;
+			float accuracy = (float)totalAimHits / totalShoots;
 			if (accuracy >= .75f) SetAchievementRiched("MafiaRushSniper", 100);
 		}
 	}

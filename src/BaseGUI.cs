@@ -18,7 +18,7 @@ public class BaseGUI : MonoBehaviour
         float texHeight = background.texture.height;
 
         float texAspect = texWidth / texHeight;
-        float screenAspect = (float)Screen.width / (float)Screen.height;
+        float screenAspect = (float)Screen.width / Screen.height;
 
         if (screenAspect < texAspect)
         {

@@ -153,7 +153,7 @@ public class PlayerBonusController : MonoBehaviour
                                           shieldPrefab.transform.position.y,
                                           player.transform.position.z);
 
-        shield = (GameObject)ObjectPoolManager.CreatePooled(shieldPrefab, newPosition, Quaternion.identity);
+        shield = ObjectPoolManager.CreatePooled(shieldPrefab, newPosition, Quaternion.identity);
         shield.transform.parent = player.transform;
         StartCoroutine(Mathfx.FadeIn(shield.renderer.material, 0.75f, null));
         PlayerController.isImmortal = true;

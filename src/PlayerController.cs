@@ -264,7 +264,7 @@ public class PlayerController : MonoBehaviour
 	{
 		// Health stays within 0..maxHealth, and the HUD gets a 0..1 fraction.
 		health = Mathf.Clamp(health + addhealth, 0, maxHealth);
-		HUDController.instance.SetHealth((float)health / (float)maxHealth);
+		HUDController.instance.SetHealth((float)health / maxHealth);
 	}
 
 	public void Damage(BulletParams param)
@@ -282,7 +282,7 @@ public class PlayerController : MonoBehaviour
 		}
 		health -= damage;
 		EventManager.Invoke("PlayerAttacked", damage);
-		HUDController.instance.SetHealth((float)health / (float)maxHealth);
+		HUDController.instance.SetHealth((float)health / maxHealth);
 		Voices.PlayRandom(Voices.instance.gotdamage);
 		StartCoroutine(Mathfx.LerpColor(damageColor, defColor, 1.2f, mat, defColor));
 		// Any damaging hit drops a carried bag.

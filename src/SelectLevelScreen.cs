@@ -649,7 +649,7 @@ public class SelectLevelScreen : BaseGUI
         float texture_height = background.texture.height;
 
         float adap_T = texture_width / texture_height;
-        float scree_T = (float)Screen.width / (float)Screen.height;
+        float scree_T = (float)Screen.width / Screen.height;
 
         Vector2 aspect = new Vector2();
         if (scree_T >= adap_T)

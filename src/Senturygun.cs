@@ -99,7 +99,7 @@ public class Senturygun : ExtraWeapon
             bullets.Enqueue(b);
             curentBullets--;
             // Remaining shots as a fraction, e.g. 30 of 60 shows 0.5.
-            statusBar.UpdateHealthShow((float)curentBullets / (float)totalBullets);
+            statusBar.UpdateHealthShow((float)curentBullets / totalBullets);
             // One frame plus the interval, so actual spacing is slightly longer than 1/firerate.
             yield return _wfeof;
             yield return pause;

@@ -717,7 +717,7 @@ class StatisticScreen: BaseGUI{
         
         float texscale = Xscale / Yscale;
         
-        float screenscale = (float)Screen.width / (float)Screen.height;
+        float screenscale = (float)Screen.width / Screen.height;
         
         Rect gameoverrect = new Rect(0, 0, 0, 0);
         

@@ -31,7 +31,7 @@ public class WeaponController : MonoBehaviour
         {
             Weapon primary = prefab.GetComponent<Weapon>();
             ExtraWeapon secondary = prefab.GetComponent<ExtraWeapon>();
-            IWeapon weapon = primary != null ? (IWeapon)primary : secondary;
+            IWeapon weapon = primary != null ? primary : secondary;
             if (weapon == null) continue;
 
             string id = weapon.weaponID;
