@@ -30,8 +30,7 @@ public class MassiveWeapon : ExtraWeapon
         Collider[] cols = Physics.OverlapSphere(transform.position, damageRadius, 1024);
         foreach (Collider col in cols)
         {
-            BulletParams param;
-            param = new BulletParams() { damage = damage, from = transform.position };
+            BulletParams param = new BulletParams() { damage = damage, from = transform.position };
             col.transform.SendMessage("Damage", param, SendMessageOptions.DontRequireReceiver);
         }
     }

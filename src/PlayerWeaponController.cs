@@ -74,7 +74,6 @@ public class PlayerWeaponController : MonoBehaviour
 
 	public void SetDefaultWeapon()
 	{
-		bool isShooting = primaryWeapon.isShooting;
 		primaryWeapon.StopShoot();
 		primaryWeapon.Deactivate();
 		defaultWeapon.Activate();

@@ -395,9 +395,6 @@ public class SelectLevelScreen : BaseGUI
 
     void OnGUI()
     {
-        float paddingRatioX = Screen.width / 480.0f;
-        float paddingRatioY = Screen.height / 320.0f;
-        
         // Font size is 5% of the height plus 2; for example, 640 gives 34, and Japanese scales
         // that to 24.
         int offset = Mathf.RoundToInt(Screen.height * 0.05f + 2);
@@ -651,7 +648,7 @@ public class SelectLevelScreen : BaseGUI
         float adap_T = texture_width / texture_height;
         float scree_T = (float)Screen.width / Screen.height;
 
-        Vector2 aspect = new Vector2();
+        Vector2 aspect;
         if (scree_T >= adap_T)
         {
             scaleCoeff = Screen.width / texture_width;

@@ -51,9 +51,8 @@ public class Senturygun : ExtraWeapon
                 bullets.Enqueue(b);
             }
         }
-        float fr = firerate;
         // Shell particles per second match the fire rate.
-        shells.minEmission = shells.maxEmission = fr;
+        shells.minEmission = shells.maxEmission = firerate;
     }
 
     void Update()

@@ -260,8 +260,6 @@ class StatisticScreen: BaseGUI{
         
         Calculate();
         
-        float fontsize = Mathf.RoundToInt(Screen.height * 0.05f + 2);
-        
         // A timer that ran out counts as a failed mission, just like a death.
         if(Game.playerWasDead || Timer.isTimeFinished)
             lvcompleted.Text = Localizer.Instance.MissionFailed();
@@ -719,7 +717,7 @@ class StatisticScreen: BaseGUI{
         
         float screenscale = (float)Screen.width / Screen.height;
         
-        Rect gameoverrect = new Rect(0, 0, 0, 0);
+        Rect gameoverrect;
         
         if(screenscale < texscale){
             float texproportion = Screen.height / Yscale;        
@@ -754,8 +752,6 @@ class StatisticScreen: BaseGUI{
     }
     
     private void CalcFonts(){
-        float percent = Screen.height / 320f;
-        
         totaltxt.material.color = Color.gray;
     }
 }

@@ -94,8 +94,7 @@ public class Weapon : MonoBehaviour, IWeapon
         if (shells)
         {
             // Shell particles per second equal shots per second.
-            float f = shootsPerSeconds;
-            shells.minEmission = shells.maxEmission = f;
+            shells.minEmission = shells.maxEmission = shootsPerSeconds;
         }
     }
 
