@@ -22,10 +22,10 @@ public class AchievementsController : MonoBehaviour
 		EventManager.AddListener("PlayerAttacked", new EventHandler(OnDamage));
 		EventManager.AddListener("BagReturned", new EventHandler(OnBagReturned));
 		EventManager.AddListener("BagStolen", new EventHandler(OnBagStolen));
-		InitSomeParams();
+		ResetGameCounters();
 	}
 
-	private static void InitSomeParams()
+	private static void ResetGameCounters()
 	{
 		returnedBags = 0;
 		skilfulScore = 0;

@@ -184,10 +184,10 @@ public class ExtraWeaponsController : MonoBehaviour {
         }
         curentWeapon.curentAmmoAmount = quantity;
         HUDController.instance.extraAmmo.text = quantity + "/" + maximum;
-        float metrica = HUDController.instance.extraAmmo.text.Length;
+        float textLength = HUDController.instance.extraAmmo.text.Length;
         // Backdrop width follows the text length. "5/99" (4 chars) gives -0.12 + 0.1 = -0.02, and
         // "12/99" gives 0.005.
-        HUDController.instance.sammoback.transform.localScale = new Vector3(-0.12f + metrica / 4 * 0.1f, 0, 0);
+        HUDController.instance.sammoback.transform.localScale = new Vector3(-0.12f + textLength / 4 * 0.1f, 0, 0);
     }
 
     public void Shoot()

@@ -332,7 +332,7 @@ public sealed class Localizer : ScriptableObject
     /// </summary>
     public string RoberryTask()
     {
-        int maxMonbeyBags = GameCalculator.levels_params[Game.gameMode][Level.curentLevelNumber - 1].bags;
+        int maxMoneyBags = GameCalculator.levels_params[Game.gameMode][Level.curentLevelNumber - 1].bags;
         if (isjp) return "金を盗んで生き残れ。";
         if (isko) return "돈가방을 획득하고 살아남으세요.";
         if (istw) return "好好去搶一些錢回來吧!";
@@ -340,13 +340,13 @@ public sealed class Localizer : ScriptableObject
         {
             // Counts below 5 use one Russian noun form and 5 or more use another. For example, 3
             // gives "мешка" and 7 gives "мешков".
-            if(maxMonbeyBags<5)
-                return "Укради " + maxMonbeyBags + " мешка с деньгами и выживи";
+            if(maxMoneyBags<5)
+                return "Укради " + maxMoneyBags + " мешка с деньгами и выживи";
             else
-                return "Укради " + maxMonbeyBags + " мешков с деньгами и выживи";
+                return "Укради " + maxMoneyBags + " мешков с деньгами и выживи";
         }
 
-        return "Get " + maxMonbeyBags + " money bags and stay alive.";
+        return "Get " + maxMoneyBags + " money bags and stay alive.";
     }
 
     /// <summary>
@@ -354,19 +354,19 @@ public sealed class Localizer : ScriptableObject
     /// </summary>
     public string DefendTask()
     {
-        int maxMonbeyBags = GameCalculator.levels_params[Game.gameMode][Level.curentLevelNumber - 1].bags;
+        int maxMoneyBags = GameCalculator.levels_params[Game.gameMode][Level.curentLevelNumber - 1].bags;
         if (isjp) return "金を守りながら生き残れ。";
         if (isko) return "돈가방을 지키고 살아남으세요.";
         if (istw) return "別讓敵人輕易搶走你的錢!";
         if (isrus)
         {
-            if(maxMonbeyBags<5)
-                return "Защити " + maxMonbeyBags + " мешка с деньгами и выживи";
+            if(maxMoneyBags<5)
+                return "Защити " + maxMoneyBags + " мешка с деньгами и выживи";
             else
-                  return "Защити " + maxMonbeyBags + " мешков с деньгами и выживи";
+                  return "Защити " + maxMoneyBags + " мешков с деньгами и выживи";
         }
 
-        return "Defend " + maxMonbeyBags + " money bags and stay alive.";
+        return "Defend " + maxMoneyBags + " money bags and stay alive.";
     }
 
     public string AttackTask()

@@ -397,7 +397,7 @@ public class SelectLevelScreen : BaseGUI
     {
         // Font size is 5% of the height plus 2; for example, 640 gives 34, and Japanese scales
         // that to 24.
-        int offset = Mathf.RoundToInt(Screen.height * 0.05f + 2);
+        int fontSize = Mathf.RoundToInt(Screen.height * 0.05f + 2);
 
         var style = GUI.skin.GetStyle("Label");
         style.alignment = TextAnchor.UpperLeft;
@@ -405,11 +405,11 @@ public class SelectLevelScreen : BaseGUI
         
         if (Localizer.Instance.isjp)
         {
-            offset = Mathf.RoundToInt(offset * 0.7f);
+            fontSize = Mathf.RoundToInt(fontSize * 0.7f);
         }
 
         style.font = GUI.skin.font;
-        style.fontSize = offset;
+        style.fontSize = fontSize;
 
         if (selectedlevel == null)
         {
@@ -517,12 +517,11 @@ public class SelectLevelScreen : BaseGUI
         style.alignment = TextAnchor.UpperCenter;
 
         // робка - грабить
-        bool local = false;
-        local = enabledModes[GameMode.Robbery] == 1;
+        bool completed = enabledModes[GameMode.Robbery] == 1;
 
         // Completed modes show their suit and others show the card back, but both can be played.
         // IsAllowToPlay is evaluated last, so it runs only for a click made after the fade.
-        if (MainMenu.Button(this, clubsRect, (local) ? clubs : cardback, null, false) && darkness.isFaded && LifeTimeController.IsAllowToPlay(true))
+        if (MainMenu.Button(this, clubsRect, (completed) ? clubs : cardback, null, false) && darkness.isFaded && LifeTimeController.IsAllowToPlay(true))
         {
             MakeSound();
 
@@ -531,9 +530,9 @@ public class SelectLevelScreen : BaseGUI
         }
 
         // бубна - защита
-        local = enabledModes[GameMode.Defend] == 1;
+        completed = enabledModes[GameMode.Defend] == 1;
 
-        if (MainMenu.Button(this, diamondsRect, (local) ? diamonds : cardback, null, false) && darkness.isFaded && LifeTimeController.IsAllowToPlay(true))
+        if (MainMenu.Button(this, diamondsRect, (completed) ? diamonds : cardback, null, false) && darkness.isFaded && LifeTimeController.IsAllowToPlay(true))
         {
             MakeSound();
 
@@ -542,9 +541,9 @@ public class SelectLevelScreen : BaseGUI
         }
 
         // пика - аттака
-        local = enabledModes[GameMode.Attack] == 1;
+        completed = enabledModes[GameMode.Attack] == 1;
 
-        if (MainMenu.Button(this, spadesRect, (local) ? spades : cardback, null, false) && darkness.isFaded && LifeTimeController.IsAllowToPlay(true))
+        if (MainMenu.Button(this, spadesRect, (completed) ? spades : cardback, null, false) && darkness.isFaded && LifeTimeController.IsAllowToPlay(true))
         {
             MakeSound();
 
@@ -553,9 +552,9 @@ public class SelectLevelScreen : BaseGUI
         }
 
         // чирва - выживание
-        local = enabledModes[GameMode.Survival] == 1;
+        completed = enabledModes[GameMode.Survival] == 1;
 
-        if (MainMenu.Button(this, heartsRect, (local) ? hearts : cardback, null, false) && darkness.isFaded && LifeTimeController.IsAllowToPlay(true))
+        if (MainMenu.Button(this, heartsRect, (completed) ? hearts : cardback, null, false) && darkness.isFaded && LifeTimeController.IsAllowToPlay(true))
         {
             MakeSound();
 
@@ -637,7 +636,7 @@ public class SelectLevelScreen : BaseGUI
 
     /// <summary>
     /// Fits the background to cover the screen and crops the overflow equally on both sides. For
-    /// example, a 960x640 texture on 1280x720 gives scale 1.333 and aspect.y of -66.7. The
+    /// example, a 960x640 texture on 1280x720 gives scale 1.333 and offset.y of -66.7. The
     /// coordinates below are in background-texture pixels, and levels needs at least five entries.
     /// </summary>
     private void CalcLevelButtonRects()
@@ -645,28 +644,28 @@ public class SelectLevelScreen : BaseGUI
         float texture_width = background.texture.width;
         float texture_height = background.texture.height;
 
-        float adap_T = texture_width / texture_height;
-        float scree_T = (float)Screen.width / Screen.height;
+        float textureAspect = texture_width / texture_height;
+        float screenAspect = (float)Screen.width / Screen.height;
 
-        Vector2 aspect;
-        if (scree_T >= adap_T)
+        Vector2 offset;
+        if (screenAspect >= textureAspect)
         {
             scaleCoeff = Screen.width / texture_width;
-            aspect = new Vector2(0, -(texture_height * scaleCoeff - Screen.height) / 2);
+            offset = new Vector2(0, -(texture_height * scaleCoeff - Screen.height) / 2);
         }
         else
         {
             scaleCoeff = Screen.height / texture_height;
-            aspect = new Vector2(-(texture_width * scaleCoeff - Screen.width) / 2, 0);
+            offset = new Vector2(-(texture_width * scaleCoeff - Screen.width) / 2, 0);
         }
 
-        levels[0].coords = new Vector2(90 * scaleCoeff + aspect.x, 170 * scaleCoeff + aspect.y);
-        levels[1].coords = new Vector2(330 * scaleCoeff + aspect.x, 170 * scaleCoeff + aspect.y);
-        levels[2].coords = new Vector2(150 * scaleCoeff + aspect.x, 360 * scaleCoeff + aspect.y);
-        levels[3].coords = new Vector2(780 * scaleCoeff + aspect.x, 340 * scaleCoeff + aspect.y);
-        levels[4].coords = new Vector2(680 * scaleCoeff + aspect.x, 200 * scaleCoeff + aspect.y);
+        levels[0].coords = new Vector2(90 * scaleCoeff + offset.x, 170 * scaleCoeff + offset.y);
+        levels[1].coords = new Vector2(330 * scaleCoeff + offset.x, 170 * scaleCoeff + offset.y);
+        levels[2].coords = new Vector2(150 * scaleCoeff + offset.x, 360 * scaleCoeff + offset.y);
+        levels[3].coords = new Vector2(780 * scaleCoeff + offset.x, 340 * scaleCoeff + offset.y);
+        levels[4].coords = new Vector2(680 * scaleCoeff + offset.x, 200 * scaleCoeff + offset.y);
 
-        shopCoords = new Vector2(330 * scaleCoeff + aspect.x, 340 * scaleCoeff + aspect.y);
+        shopCoords = new Vector2(330 * scaleCoeff + offset.x, 340 * scaleCoeff + offset.y);
     }
 
     private void CalcTopButtons()

@@ -710,24 +710,24 @@ class StatisticScreen: BaseGUI{
     /// </summary>
     private void CalcGameOverBackgroundRect(){
         
-        float Xscale =  gameover.texture.width;
-        float Yscale =  gameover.texture.height;
+        float texWidth =  gameover.texture.width;
+        float texHeight =  gameover.texture.height;
         
-        float texscale = Xscale / Yscale;
+        float texAspect = texWidth / texHeight;
         
-        float screenscale = (float)Screen.width / Screen.height;
+        float screenAspect = (float)Screen.width / Screen.height;
         
         Rect gameoverrect;
         
-        if(screenscale < texscale){
-            float texproportion = Screen.height / Yscale;        
-            float destroyedpart = (texproportion * Xscale - Screen.width) / 2;        
-            gameoverrect = new Rect(-destroyedpart, 0, (texproportion * Xscale), Screen.height);           
+        if(screenAspect < texAspect){
+            float texproportion = Screen.height / texHeight;        
+            float destroyedpart = (texproportion * texWidth - Screen.width) / 2;        
+            gameoverrect = new Rect(-destroyedpart, 0, (texproportion * texWidth), Screen.height);           
         }
         else{
-            float texproportion = Screen.width / Xscale;
-            float destroyedpart = (texproportion * Yscale - Screen.height) / 2;
-            gameoverrect = new Rect(0, -destroyedpart, Screen.width, texproportion * Yscale);
+            float texproportion = Screen.width / texWidth;
+            float destroyedpart = (texproportion * texHeight - Screen.height) / 2;
+            gameoverrect = new Rect(0, -destroyedpart, Screen.width, texproportion * texHeight);
         }
 
         gameover.pixelInset = gameoverrect;

@@ -12,7 +12,7 @@ public class SysFontPositioner: MonoBehaviour
 	void Start ()
 	{
 		var newPos=transform.localPosition;
-		var halfWidht=Screen.width*0.5f;
+		var halfWidth=Screen.width*0.5f;
 		if(cam==null){
 			cam=PixelPerfectResizer.instance.cam;
 		}
@@ -25,10 +25,10 @@ public class SysFontPositioner: MonoBehaviour
 			case AnchorType.Left:
 				// offset is in tenths of the screen: offset.x = 1 shifts the label by 10% of
 				// Screen.width from the left edge.
-				newPos.x=(-halfWidht+Screen.width*offset.x*0.1f)*toLocalWidth;
+				newPos.x=(-halfWidth+Screen.width*offset.x*0.1f)*toLocalWidth;
 				break;
 			case AnchorType.Right:
-				newPos.x=(halfWidht+Screen.width*offset.x*0.1f)*toLocalWidth;
+				newPos.x=(halfWidth+Screen.width*offset.x*0.1f)*toLocalWidth;
 				break;
 			case AnchorType.Ceter:
 				newPos.x=(Screen.width*offset.x*0.1f)*toLocalWidth;
