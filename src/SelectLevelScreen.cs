@@ -484,8 +484,8 @@ public class SelectLevelScreen : BaseGUI
             {
                 // The badge sits 5 * percent.x to the right and one third of its own height lower;
                 // percent.y cancels out.
-                levelRect.width = cardsIcons[cardcount-1].width * scaleCoeff; ;
-                levelRect.height = cardsIcons[cardcount-1].height * scaleCoeff; ;
+                levelRect.width = cardsIcons[cardcount-1].width * scaleCoeff;
+                levelRect.height = cardsIcons[cardcount-1].height * scaleCoeff;
                 levelRect.x += 5 * percent.x;
                 levelRect.y += levelRect.height * percent.y / (3 * percent.y);
                 GUI.DrawTexture(levelRect, cardsIcons[cardcount-1]);

@@ -592,7 +592,7 @@ class StatisticScreen: BaseGUI{
                     l2.Text = "max";
                 
                 
-                // Restarts the bar at the new level. The 541 check compares against what remains
+                // Restarts the bar at the new level. The check below compares against what remains
                 // after sub.
                 newscale = 0;
                 needExp = GameCalculator.level[level];
